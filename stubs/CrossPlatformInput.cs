@@ -1,0 +1,18 @@
+// Stand-in for the on-screen joystick's input manager: the joystick's side sets an axis, the game reads it.
+using System.Collections.Generic;
+
+namespace UnityStandardAssets.CrossPlatformInput {
+	public static class CrossPlatformInputManager {
+		static Dictionary<string, float> axes = new Dictionary<string, float>();
+
+		public static float GetAxis(string name) {
+			float value;
+			axes.TryGetValue(name, out value);
+			return value;
+		}
+
+		public static void SetAxis(string name, float value) {
+			axes[name] = value;
+		}
+	}
+}
