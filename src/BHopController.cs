@@ -349,7 +349,7 @@ public class BHopController : Photon.MonoBehaviour {
 			}
 
 			if (PlayerPrefs.GetInt("enableSound") == 1) {
-				playFootsteps = false;
+				playFootsteps = true;
 			} else {
 				playFootsteps = false;
 			}
@@ -554,19 +554,18 @@ public class BHopController : Photon.MonoBehaviour {
 	/// <summary>
 	/// The reward has three tiers. Beating baseTime gives mapCoef*1.25, finishing under baseTime
 	/// plus 20% gives mapCoef*0.75, and anything slower gives mapCoef*0.5. Each tier adds
-	/// (baseTime/100)*10. baseTime/100 is integer division, so the bonus is 0 below 100 s and the
-	/// middle tier is empty. Example: baseTime 237 and coef 100 give a bonus of 20 and a cutoff of
-	/// 277. A time of 250 s then earns (int)(75+20) = 95.
+	/// (baseTime/100)*10. Example: baseTime 237 and coef 100 give a bonus of 23.7 and a cutoff of
+	/// 284.4. A time of 250 s then earns (int)(75+23.7) = 98.
 	/// </summary>
 	int rewardCount(float time) {
 		if (time < baseTime) {
-			return (int)(mapCoef * 1.25f + (baseTime/100) * 10);
+			return (int)(mapCoef * 1.25f + (baseTime/100f) * 10);
 		}
-		if (time < baseTime + (baseTime/100) * 20) {
-			return (int)(mapCoef * 0.75f + (baseTime/100) * 10);
+		if (time < baseTime + (baseTime/100f) * 20) {
+			return (int)(mapCoef * 0.75f + (baseTime/100f) * 10);
 		}
 
-		return (int)(mapCoef * 0.5f + (baseTime/100) * 10);
+		return (int)(mapCoef * 0.5f + (baseTime/100f) * 10);
 	}
 
 	public void openRecords() {
