@@ -199,6 +199,7 @@ public class MenuScene {
 	public static MenuScene Build() {
 		SceneManager.LoadScene("menu");
 		Social.localUser.authenticated = false;
+		Application.platform = RuntimePlatform.Android;
 		PhotonNetwork.Disconnect();
 		PhotonServer.reachable = true;
 		PhotonServer.rooms = new List<RoomInfo> { Room("bhop_cave", "bhop_cave", 3), Room("bhop_cave_speed", "bhop_cave", 2), Room("bhop_india", "bhop_india", 5) };
