@@ -110,7 +110,7 @@ public static class PhotonServer {
 
 	internal static void Broadcast(string message, object value) {
 		foreach (GameObject go in GameObject.all.ToArray()) {
-			if (!go.destroyed && go.activeInHierarchy) {
+			if (go.activeInHierarchy) {
 				go.SendMessage(message, value);
 			}
 		}

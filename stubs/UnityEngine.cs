@@ -129,7 +129,6 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
@@ -235,9 +234,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (MonoBehaviour b in Behaviours()) {
-				if (!b.destroyed) {
-					b.Call("LateUpdate", null);
-				}
+				b.Call("LateUpdate", null);
 			}
 		}
 	}
