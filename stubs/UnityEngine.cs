@@ -245,7 +245,7 @@ namespace UnityEngine {
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+		public Transform parent { get { return parentTransform; } }
 
 		public void SetParent(Transform p) {
 			if (parentTransform != null) {
