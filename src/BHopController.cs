@@ -490,11 +490,11 @@ public class BHopController : Photon.MonoBehaviour {
 				// this check. The == 0 check below stores the first time instead. Times are
 				// rounded to 2 decimals before saving.
 				if (PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name) > Globals.Time) {
-					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name,(float) Math.Round((double)Globals.Time,2));
+					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name,(float) Math.Round(Globals.Time,2));
                     print("fuck you boy1 " + Globals.Time);
 				}
 				if (PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name) == 0) {
-					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name,(float) Math.Round((double)Globals.Time,2));
+					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name,(float) Math.Round(Globals.Time,2));
                     print("fuck you boy2 " + Globals.Time);
 				}
 				print(PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name));
@@ -504,11 +504,11 @@ public class BHopController : Photon.MonoBehaviour {
 				// Speedrun bests are kept under the scene name plus "_sp", separate from normal
 				// bests.
 				if (PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name+"_sp") > Globals.Time) {
-					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name+"_sp", (float) Math.Round((double)Globals.Time,2));
+					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name+"_sp", (float) Math.Round(Globals.Time,2));
                     print("fuck you boy3 " + Globals.Time);
 				}
 				if (PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name+"_sp") == 0) {
-					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name+"_sp", (float) Math.Round((double)Globals.Time,2));
+					PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name+"_sp", (float) Math.Round(Globals.Time,2));
                     print("fuck you boy4 " + Globals.Time);
 				}
 				print(PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name+"_sp"));
@@ -825,7 +825,7 @@ public class BHopController : Photon.MonoBehaviour {
 	{
 		if (photonView.isMine) {
 			if (secondsText) {
-				secondsText.text = Math.Round((double)Globals.Time, 2) + " s";
+				secondsText.text = Math.Round(Globals.Time, 2) + " s";
 				speedText.text = "Speed: " + speed.ToString("F");
 
 				// Speed is sent from FixedUpdate, so it goes out at the physics rate rather than
