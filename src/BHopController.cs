@@ -1126,7 +1126,7 @@ public class BHopController : Photon.MonoBehaviour {
 	private void RPC_TakeItBoy() {
 		if (photonView.isMine) {
 			// A hit knocks the owner up 1 unit in local space.
-			transform.Translate (new Vector3 (0, 1, 0));
+			transform.Translate (Vector3.up);
 			print ("take it");
 
 			StartCoroutine ("hitSplash");
