@@ -232,7 +232,6 @@ public class multiplayerManager : MonoBehaviour {
         {
             int i = 0;
             isSynced = true;
-            i = 0;
 
             // map_names, online_mp and online_mpsp are walked by the same index, so they must be
             // in the same order and online_mp and online_mpsp at least as long as map_names.
